@@ -9,8 +9,8 @@ public class PaypalService {
 	public static IEnumerator donate(Action<string> successCallback, Action<string> errorCallback) {
 		
 		var headers = new Dictionary<string, string>();
-		string clientId = "YOUR_PAYPAL_CLIENT_ID";
-		string secret = "YOUR_PAYPAL_SECRET";
+		string clientId = Properties.PaypalProperties.sandbox ? Properties.PaypalProperties.clientIDSandbox : Properties.PaypalProperties.clientID;
+		string secret = Properties.PaypalProperties.sandbox ? Properties.PaypalProperties.secretSandbox : Properties.PaypalProperties.secret;
 
 		string credentials = clientId + ":" + secret;
 		headers.Add("Accept", "application/json");
@@ -20,7 +20,7 @@ public class PaypalService {
 		var postData = new WWWForm();
 		postData.AddField( "grant_type", "client_credentials" );
 
-		var endpointURL = "https://api.paypal.com" + "/v1/oauth2/token";
+		var endpointURL = Properties.PaypalProperties.apiURL + "/v1/oauth2/token";
 		WWW www = new WWW( endpointURL, postData.data, headers );
 
 		Debug.Log ("GET TOKEN: " + endpointURL);
@@ -46,7 +46,7 @@ public class PaypalService {
 		
 		var formData = Encoding.UTF8.GetBytes(JsonUtility.ToJson(createRequest(quantity)));
 		
-		var endpointURL = "https://api.paypal.com/v1/payments/payment";
+		var endpointURL = Properties.PaypalProperties.apiURL + "/v1/payments/payment";
 		WWW www = new WWW(endpointURL, formData, headers);
 		
 		Debug.Log ("CREATE PAYMENT: " + endpointURL);

@@ -23,6 +23,10 @@ public class Properties
         public const string secretSandbox = "YOUR_PAYPAL_SANDBOX_SECRET";
         public const string clientID = "YOUR_PAYPAL_CLIENT_ID";
         public const string secret = "YOUR_PAYPAL_SECRET";
+        /// <summary>
+        /// Address of the PayPal REST API; the environment variable PAYPAL_API_URL points it elsewhere.
+        /// </summary>
+        public static readonly string apiURL = System.Environment.GetEnvironmentVariable("PAYPAL_API_URL") ?? "https://api.paypal.com";
     }
 
 }
