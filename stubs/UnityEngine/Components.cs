@@ -60,8 +60,8 @@ namespace UnityEngine
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
-            var v = angularVelocity;
-            v = new Vector3(v.x + torque.x * Time.deltaTime, v.y + torque.y * Time.deltaTime, v.z + torque.z * Time.deltaTime);
+            var w = angularVelocity;
+            var v = new Vector3(w.x + torque.x * Time.deltaTime, w.y + torque.y * Time.deltaTime, w.z + torque.z * Time.deltaTime);
             var speed = (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
             var k = speed > maxAngularVelocity ? maxAngularVelocity / speed : 1;
             angularVelocity = new Vector3(v.x * k, v.y * k, v.z * k);
