@@ -67,7 +67,7 @@ public class ComicController : MonoBehaviour
         Animator animator = activePageController.GetComponentInChildren<Animator>();
         int nextStrip = animator.GetInteger("strip") + 1;
         int actualPage = pagination.activePage;
-        if (nextStrip == 0)
+        if (nextStrip == 1 && !autoMode)
         { 
             pagination.previousPage();
         }

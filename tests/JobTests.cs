@@ -134,6 +134,10 @@ public class JobTests
         Assert.False(Open("PreviousPage"));
         Do("wait 0.2", "click PreviousPage", "wait 2.1", "click PreviousPage");
         Assert.Equal(1, Page);
+        Do("wait 2.1", "click NextPage", "wait 2.1", "click PreviousStrip", "wait 0.6");
+        Assert.Equal(0, Strip);
+        Do("click PreviousStrip");
+        Assert.Equal(1, Page);
 
         Do("type PageField 54", "click Go", "wait 3.1", "click NextPage");
         Assert.Equal(54, Page);
