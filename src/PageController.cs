@@ -9,7 +9,7 @@ public class PageController : MonoBehaviour
     public void loadPage (int numPage) {
         if (page != null) {
             GameObject oldPage = page;
-            page = (GameObject)Instantiate(Resources.Load<GameObject>("Pages/Page " + numPage + "/Page" + numPage), transform);
+            page = Instantiate(Resources.Load<GameObject>("Pages/Page " + numPage + "/Page" + numPage), transform);
             if (numPage == 54)
             {
                 Invoke("addButtonListener",1);
