@@ -159,7 +159,7 @@ public static class Host
         g.AddComponent<AudioSource>().clip = AudioClip.Create("Strip", 88200, 1, 44100, false);
         g.AddComponent<SoundanimController>();
         g.AddComponent<SetInAnimations>();
-        if (n == 54) Add<Button>("Button", g.transform);
+        if (n == Properties.TOTAL_PAGES) Add<Button>("Button", g.transform);
         return g;
     }
 

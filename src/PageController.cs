@@ -10,7 +10,7 @@ public class PageController : MonoBehaviour
         if (page != null) {
             GameObject oldPage = page;
             page = Instantiate(Resources.Load<GameObject>("Pages/Page " + numPage + "/Page" + numPage), transform);
-            if (numPage == 54)
+            if (numPage == Properties.TOTAL_PAGES)
             {
                 Invoke("addButtonListener",1);
             } 
