@@ -66,7 +66,6 @@ public class ComicController : MonoBehaviour
         }
         Animator animator = activePageController.GetComponentInChildren<Animator>();
         int nextStrip = animator.GetInteger("strip") + 1;
-        int actualPage = pagination.activePage;
         if (nextStrip == 1 && !autoMode)
         { 
             pagination.previousPage();
