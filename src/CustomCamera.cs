@@ -4,7 +4,7 @@ public class CustomCamera : MonoBehaviour {
     
     void Start() {
         float desiredRatio = 0.5625f;
-        float screenRatio = (float) Screen.width / (float)Screen.height;
+        float screenRatio = (float) Screen.width / Screen.height;
         Debug.LogWarning("aspect ratio -- "+screenRatio);
         Debug.LogWarning("4:3 -- "+(float) 3/4);
         Debug.LogWarning("4:3 -- "+ System.Math.Round(screenRatio,2));
